@@ -1,0 +1,173 @@
+using Avalonia.Controls;
+using Avalonia.Interactivity;
+using Avalonia.Media;
+using System;
+using System.Diagnostics;
+using Solribex;
+using Solribex.Apresentacao.Avalonia.Preview;
+using Solribex.Maquina.Agromapas.ModeloApresentacao.Mapas;
+using Solribex.Maquina.Agromapas.ModeloApresentacao.Models;
+using Solribex.Presentation.View;
+
+namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
+{
+    public partial class ApresentacaoMapaTrabalho :
+
+        UserControl<ModeloApresentacaoMapaTrabalho,
+                    GeradorMapaParametros,
+                    Void>
+    {
+
+        public ApresentacaoMapaTrabalho(){
+
+
+            InitializeComponent();
+
+
+            this.ConsoleMessages.SizeChanged += Console_SizeChanged;
+            // Perspective changes are marshalled to the UI thread because Mapa3D.ChangeView
+            // touches the 3D view.
+            ModeloApresentacao.ComandoChangePerspective = new SynchronizedCommand(Mapa3D.ChangeView, SynchronizationBehavior.UI);
+            this.ModeloApresentacao.FinalizouProcesso += ModeloApresentacao_FinalizouProcesso;
+        }
+
+        protected override void OnLoaded(RoutedEventArgs e)
+        {
+            base.OnLoaded(e);
+            ModeloApresentacao.Log($"OnLoaded {ModeloApresentacao.EstaProcessando}").NoSync();
+        }
+
+
+        private async void Combo_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Skips while a recalculation runs, so overlapping selection changes never start a
+            // second CalcularLegendas before the first finishes.
+            if (ModeloApresentacao.EstaProcessando) return;
+            AbreFechaAguarde();
+            // The second toggle runs only after the awaited legend calculation completes, keeping
+            // the indicator visible for the whole recalculation.
+            await ModeloApresentacao.CalcularLegendas().WithSync();
+            AbreFechaAguarde();
+        }
+
+
+        private void PaneToggleButton_Click(object? sender, RoutedEventArgs e)
+        {
+            OutsidePanel.IsPaneOpen = !OutsidePanel.IsPaneOpen;
+        }
+
+
+
+        private void ModeloApresentacao_FinalizouProcesso(object? sender, EventArgs e)
+        {
+            ModeloApresentacao.Log($"ModeloApresentacao_FinalizouProcesso {ModeloApresentacao.EstaProcessando}").NoSync();
+            // Reopens all six expanders when processing ends so the refreshed legends are visible.
+            Expander001.IsExpanded = true; Expander002.IsExpanded = true; Expander003.IsExpanded = true; Expander004.IsExpanded = true; Expander005.IsExpanded = true; Expander006.IsExpanded = true;
+        }
+        private void ModeloApresentacao_IniciaProcesso(object? sender, EventArgs e)
+        {
+            ModeloApresentacao.Log($"ModeloApresentacao_IniciaProcesso {ModeloApresentacao.EstaProcessando}").NoSync();
+        }
+
+        private void Console_SizeChanged(object sender, Avalonia.Controls.SizeChangedEventArgs e)
+        {
+            // Width-only changes are ignored; the console scrolls to the newest message only when
+            // its height changes.
+            if (e.HeightChanged)
+            {
+                Console.ScrollToEnd();
+            }
+        }
+
+        private void Button_Click_ZooIn(object? sender, RoutedEventArgs e)
+        {
+            Mapa3D.ZoomIn();
+        }
+
+        private void Button_Click_ZooOut(object? sender, RoutedEventArgs e)
+        {
+            Mapa3D.ZoomOut();
+        }
+
+        private void Button_Click_Open_Right_Menu(object? sender, RoutedEventArgs e)
+        {
+
+
+            var currentTransform = RightIcon.RenderTransform as TransformGroup;
+            var mirrorTransform = currentTransform?.Children[0] as ScaleTransform;
+
+            if (mirrorTransform != null)
+            {
+                // Flipping the sign of ScaleX mirrors the arrow icon, so it points the other way
+                // after each click; this assumes the first child of the group is the
+                // ScaleTransform.
+                mirrorTransform.ScaleX *= -1; // Inverte o espelhamento horizontal
+            }
+
+            // Alterna o estado do painel
+            if (InsidePanel.OpenPaneLength == 0)
+            {
+                InsidePanel.OpenPaneLength = 325;
+             
+            }
+            else
+            {
+                InsidePanel.OpenPaneLength = 0;
+            }
+        }
+
+        private void Button_Click_Open_Left_Menu(object? sender, RoutedEventArgs e)
+        {
+
+
+            var currentTransform = LeftIcon.RenderTransform as TransformGroup;
+            var mirrorTransform = currentTransform?.Children[0] as ScaleTransform;
+
+            if (mirrorTransform != null)
+            {
+                mirrorTransform.ScaleX *= -1; // Inverte o espelhamento horizontal
+            }
+
+            // Alterna o estado do painel
+            if (OutsidePanel.OpenPaneLength == 0)
+            {
+                OutsidePanel.OpenPaneLength = 325;
+             
+            }
+            else
+            {
+                OutsidePanel.OpenPaneLength = 0;
+            }
+        }
+
+        private void CheckBox_On_Checked(object? sender, RoutedEventArgs e)
+        {
+            if (ModeloApresentacao.EstaProcessando) return;
+            AbreFechaAguarde();
+            // This call is not awaited, so the following toggle can clear the indicator before
+            // UpdateSectionWorks has finished.
+            ModeloApresentacao.UpdateSectionWorks().WithSync();
+            AbreFechaAguarde();
+        }
+
+        private void CheckBox_On_Checked_Alarm(object? sender, RoutedEventArgs e)
+        {
+            if (ModeloApresentacao.EstaProcessando) return;
+            AbreFechaAguarde();
+            ModeloApresentacao.UpdateSectionWorks().WithSync();
+            AbreFechaAguarde();
+        }
+
+        /// <summary>
+        /// Toggles rather than sets, so every call must be paired: the first shows the loading
+        /// indicator and blocks the handlers, the second clears it. An odd number of calls leaves
+        /// EstaProcessando stuck true and every guarded handler returns early.
+        /// </summary>
+        private void AbreFechaAguarde()
+        {
+            ModeloApresentacao.EstaProcessando = !ModeloApresentacao.EstaProcessando;
+            ModeloApresentacao.TriggerPropertyChanged("EstaProcessando").WithSync();
+            Debug.WriteLine($"->>>> ModeloApresentacao.EstaProcessando = {ModeloApresentacao.EstaProcessando}");
+        }
+    }
+}
