@@ -4,8 +4,6 @@ using Avalonia.Controls.Primitives;
 using System.Windows.Input;
 using Avalonia.Markup.Xaml;
 using Solribex.Apresentacao.Avalonia;
-using Solribex.Infraestrutura.FileSystem;
-using Solribex.Framework.Services;
 using Avalonia.Media;
 using Avalonia.Media.Immutable;
 using Avalonia.Threading;

@@ -17,13 +17,13 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
     public class LegendasFertil : TemplatedControl
     {
         /// <summary>
-        /// Registered with LegendasVeiculos as the owner type rather than LegendasFertil, like
-        /// every property in this class. The default list is created once when the property is
+        /// Registered with LegendasFertil as the owner type, like every property in this class.
+        /// The default list is created once when the property is
         /// registered, so every instance that never sets ListaDados shares the same three
         /// LegendaFixaMapa objects.
         /// </summary>
         public static readonly StyledProperty<IEnumerable<LegendaFixaMapa>> ListaDadosProperty =
-                 AvaloniaProperty.Register<LegendasVeiculos, IEnumerable<LegendaFixaMapa>>
+                 AvaloniaProperty.Register<LegendasFertil, IEnumerable<LegendaFixaMapa>>
                  (nameof(ListaDados),
                  [
                         new LegendaFixaMapa("Guia", 1.5f, 5, 10, 10, 5, 10 , true, false),
@@ -40,7 +40,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Caracteristicas da Legenda(a, b, c,..)
         public static readonly StyledProperty<string> SinalFirstProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(SinalFirst));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(SinalFirst));
 
         public string SinalFirst
         {
@@ -50,7 +50,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Caracteristicas da Legenda(a, b, c,..)
         public static readonly StyledProperty<string> SinalLastProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(SinalLast));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(SinalLast));
 
         public string SinalLast
         {
@@ -61,13 +61,13 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Titulos das Tabelas
         public static readonly StyledProperty<string> Titulo01Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Titulo01));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Titulo01));
 
         public static readonly StyledProperty<string> Titulo02Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Titulo02));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Titulo02));
 
         public static readonly StyledProperty<string> Titulo03Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Titulo03));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Titulo03));
 
         public string Titulo01
         {
@@ -89,7 +89,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando o Tipo Desvio de cada Mapa
         public static readonly StyledProperty<string> TipoDesvioProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(TipoDesvio));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(TipoDesvio));
 
         public string TipoDesvio
         {
@@ -100,19 +100,19 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Legenda1
         public static readonly StyledProperty<string> Legenda01DeProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda01De));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda01De));
 
         public static readonly StyledProperty<string> Legenda01AteProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda01Ate));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda01Ate));
 
         /// <summary>
         /// A direct property keeps its value in the backing field instead of the styled value
         /// store, so styles and inherited values do not apply to it. The getter and setter lambdas
-        /// cast the owner to LegendasVeiculos, so the owner type named here must expose
+        /// cast the owner to LegendasFertil, so the owner type named here must expose
         /// Legenda01Cor for the registration to compile.
         /// </summary>
-        public static readonly DirectProperty<LegendasVeiculos, IBrush> Legenda01CorProperty =
-        AvaloniaProperty.RegisterDirect<LegendasVeiculos, IBrush>(
+        public static readonly DirectProperty<LegendasFertil, IBrush> Legenda01CorProperty =
+        AvaloniaProperty.RegisterDirect<LegendasFertil, IBrush>(
             nameof(Legenda01Cor),
             o => o.Legenda01Cor,
             (o, v) => o.Legenda01Cor = v);
@@ -128,10 +128,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
         }
 
         public static readonly StyledProperty<string> Hectares01Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Hectares01));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Hectares01));
 
         public static readonly StyledProperty<string> Percentual01Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Percentual01));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Percentual01));
 
         /// <summary>
         /// Starts as an empty SolidColorBrush so the getter never returns null before the
@@ -166,13 +166,13 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Legenda2
         public static readonly StyledProperty<string> Legenda02DeProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda02De));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda02De));
 
         public static readonly StyledProperty<string> Legenda02AteProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda02Ate));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda02Ate));
 
-        public static readonly DirectProperty<LegendasVeiculos, IBrush> Legenda02CorProperty =
-                                    AvaloniaProperty.RegisterDirect<LegendasVeiculos, IBrush>(
+        public static readonly DirectProperty<LegendasFertil, IBrush> Legenda02CorProperty =
+                                    AvaloniaProperty.RegisterDirect<LegendasFertil, IBrush>(
                 nameof(Legenda02Cor),
                 o => o.Legenda02Cor,
                 (o, v) => o.Legenda02Cor = v);
@@ -188,10 +188,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
         }
 
         public static readonly StyledProperty<string> Hectares02Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Hectares02));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Hectares02));
 
         public static readonly StyledProperty<string> Percentual02Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Percentual02));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Percentual02));
 
         public string Legenda02De
         {
@@ -219,13 +219,13 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Legenda3
         public static readonly StyledProperty<string> Legenda03DeProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda03De));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda03De));
 
         public static readonly StyledProperty<string> Legenda03AteProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda03Ate));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda03Ate));
 
-        public static readonly DirectProperty<LegendasVeiculos, IBrush> Legenda03CorProperty =
-                                    AvaloniaProperty.RegisterDirect<LegendasVeiculos, IBrush>(
+        public static readonly DirectProperty<LegendasFertil, IBrush> Legenda03CorProperty =
+                                    AvaloniaProperty.RegisterDirect<LegendasFertil, IBrush>(
                 nameof(Legenda03Cor),
                 o => o.Legenda03Cor,
                 (o, v) => o.Legenda03Cor = v);
@@ -238,10 +238,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
         }
 
         public static readonly StyledProperty<string> Hectares03Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Hectares03));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Hectares03));
 
         public static readonly StyledProperty<string> Percentual03Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Percentual03));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Percentual03));
 
         public string Legenda03De
         {
@@ -269,13 +269,13 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Legenda4
         public static readonly StyledProperty<string> Legenda04DeProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda04De));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda04De));
 
         public static readonly StyledProperty<string> Legenda04AteProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda04Ate));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda04Ate));
         
-        public static readonly DirectProperty<LegendasVeiculos, IBrush> Legenda04CorProperty =
-                        AvaloniaProperty.RegisterDirect<LegendasVeiculos, IBrush>(
+        public static readonly DirectProperty<LegendasFertil, IBrush> Legenda04CorProperty =
+                        AvaloniaProperty.RegisterDirect<LegendasFertil, IBrush>(
                 nameof(Legenda04Cor),
                 o => o.Legenda04Cor,
                 (o, v) => o.Legenda04Cor = v);
@@ -288,10 +288,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
         }
 
         public static readonly StyledProperty<string> Hectares04Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Hectares04));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Hectares04));
 
         public static readonly StyledProperty<string> Percentual04Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Percentual04));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Percentual04));
 
         public string Legenda04De
         {
@@ -319,13 +319,13 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Legenda5
         public static readonly StyledProperty<string> Legenda05DeProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda05De));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda05De));
 
         public static readonly StyledProperty<string> Legenda05AteProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda05Ate));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda05Ate));
 
-       public static readonly DirectProperty<LegendasVeiculos, IBrush> Legenda05CorProperty =
-       AvaloniaProperty.RegisterDirect<LegendasVeiculos, IBrush>(
+       public static readonly DirectProperty<LegendasFertil, IBrush> Legenda05CorProperty =
+       AvaloniaProperty.RegisterDirect<LegendasFertil, IBrush>(
                 nameof(Legenda05Cor),
                 o => o.Legenda05Cor,
                 (o, v) => o.Legenda05Cor = v);
@@ -338,10 +338,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
         }
 
         public static readonly StyledProperty<string> Hectares05Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Hectares05));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Hectares05));
 
         public static readonly StyledProperty<string> Percentual05Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Percentual05));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Percentual05));
 
         public string Legenda05De
         {
@@ -369,13 +369,13 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Legenda6
         public static readonly StyledProperty<string> Legenda06DeProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda06De));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda06De));
 
         public static readonly StyledProperty<string> Legenda06AteProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda06Ate));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda06Ate));
 
-        public static readonly DirectProperty<LegendasVeiculos, IBrush> Legenda06CorProperty =
-                AvaloniaProperty.RegisterDirect<LegendasVeiculos, IBrush>(
+        public static readonly DirectProperty<LegendasFertil, IBrush> Legenda06CorProperty =
+                AvaloniaProperty.RegisterDirect<LegendasFertil, IBrush>(
                 nameof(Legenda06Cor),
                 o => o.Legenda06Cor,
                 (o, v) => o.Legenda06Cor = v);
@@ -388,10 +388,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
         }
 
         public static readonly StyledProperty<string> Hectares06Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Hectares06));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Hectares06));
 
         public static readonly StyledProperty<string> Percentual06Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Percentual06));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Percentual06));
 
         public string Legenda06De
         {
@@ -419,13 +419,13 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Legenda7
         public static readonly StyledProperty<string> Legenda07DeProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda07De));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda07De));
 
         public static readonly StyledProperty<string> Legenda07AteProperty =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Legenda07Ate));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Legenda07Ate));
 
-        public static readonly DirectProperty<LegendasVeiculos, IBrush> Legenda07CorProperty =
-        AvaloniaProperty.RegisterDirect<LegendasVeiculos, IBrush>(
+        public static readonly DirectProperty<LegendasFertil, IBrush> Legenda07CorProperty =
+        AvaloniaProperty.RegisterDirect<LegendasFertil, IBrush>(
                 nameof(Legenda07Cor),
                 o => o.Legenda07Cor,
                 (o, v) => o.Legenda07Cor = v);
@@ -438,10 +438,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
         }
 
         public static readonly StyledProperty<string> Hectares07Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Hectares07));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Hectares07));
 
         public static readonly StyledProperty<string> Percentual07Property =
-            AvaloniaProperty.Register<LegendasVeiculos, string>(nameof(Percentual07));
+            AvaloniaProperty.Register<LegendasFertil, string>(nameof(Percentual07));
 
         public string Legenda07De
         {
@@ -469,7 +469,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
 
         //Registrando Visibilidade da Coluna Percentual
         public static readonly StyledProperty<bool> PercentualVisivelProperty =
-        AvaloniaProperty.Register<LegendasVeiculos, bool>(nameof(PercentualVisivel));
+        AvaloniaProperty.Register<LegendasFertil, bool>(nameof(PercentualVisivel));
 
         public bool PercentualVisivel
         {

@@ -4,7 +4,6 @@ using Avalonia.Markup.Xaml;
 using System;
 using System.Globalization;
 using System.Linq.Expressions;
-using Solribex.Apresentacao.Avalonia.Extensions;
 
 namespace Solribex.Maquina.Agromapas.Apresentacao.Converters
 {

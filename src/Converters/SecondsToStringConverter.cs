@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Solribex.Apresentacao.Avalonia.Extensions;
 using Avalonia.Data;
 using Avalonia.Data.Converters;
 using Avalonia.Markup.Xaml;

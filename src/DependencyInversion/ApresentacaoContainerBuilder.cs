@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Solribex.Framework.Infraestrutura.DependencyInversion;
-using Solribex.Infraestrutura.Dependency;
 using Solribex.Maquina.Agromapas.ModeloApresentacao.DependencyInversion;
 using Solribex.Maquina.Agromapas.Apresentacao.RegistroTrabalho;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas;
-using Solribex.Framework.Services;
 
 using ModeloApresentacaoLoginDependencyInjectionContainerBuilder = Solribex.Maquina.Apresentacao.ModeloApresentacaoLogin.DependencyInjection.ModeloApresentacaoLoginContainerBuilder;
 using ApresentacaoLoginAvaloniaLoginDependencyInjectionContainerBuilder = Solribex.Maquina.Apresentacao.ApresentacaoLoginAvalonia.DependencyInjection.ApresentacaoLoginContainerRegistration;

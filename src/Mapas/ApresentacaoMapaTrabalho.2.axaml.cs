@@ -1,5 +1,7 @@
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
+using Avalonia.Markup.Xaml;
 using Avalonia.Controls.Presenters;
 using Avalonia.Data;
 using Avalonia.Interactivity;
@@ -22,7 +24,6 @@ using System.Collections.Generic;
 using Solribex.Maquina.Apresentacao.ApresentacaoLoginAvalonia.Mapas;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.EnumUser;
 using Avalonia.Threading;
-using Solribex.Maquina.Agromapas.Apresentacao.Mapas.User;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Sensor;
 using System.Collections.ObjectModel;
 using Solribex.Maquina.Agromapas.ModeloApresentacao.Sensor;
@@ -34,15 +35,13 @@ using System.Diagnostics;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Indicador;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Alarme;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.LogMensagens;
-using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Console;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.EnumSensor;
 using Solribex.Apresentacao.Avalonia;
-using Solribex.Maquina.Agromapas.Apresentacao.Mapas.TiposCalculo;
 using ShapePath = Avalonia.Controls.Shapes.Path;
 
 namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
 {
-    public partial class ApresentacaoMapaTrabalho : UserControl<ModeloApresentacaoMapaTrabalho, GeradorMapaParametros>
+    public partial class ApresentacaoMapaTrabalho
     {
         private VLoadingBar VLoadingBar = null!;
         private SplitView OutsidePanel = null!;
@@ -60,6 +59,15 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
         private Mapa3DComponent Mapa3D = null!;
         private PathIcon RightIcon = null!;
         private PathIcon LeftIcon = null!;
+        private StackPanel PanelGeralTrabalho = null!;
+        private StackPanel PanelTrabalho = null!;
+        private StackPanel PanelUsuariosTrabalho = null!;
+        private VComboBox ComboTrabalho = null!;
+        private VComboBox ComboOperador = null!;
+        private VComboBox ComboTipoCalculo = null!;
+        private LegendasVeiculos LegendasSensor = null!;
+        private Componentes.LegendasFertil LegendasFertil = null!;
+        private List<Sensor.Sensor> SensoresSelecionados = [];
 
         /// <summary>
         /// Builds the whole visual tree in code. The layout is drawn on a fixed 1920x1080 canvas
@@ -72,6 +80,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
         /// </summary>
         private void InitializeComponent()
         {
+            AvaloniaXamlLoader.Load(this);
             this.Styles.Add(new Style(x => x.OfType<ListBoxItem>())
             {
                 Setters = { new Setter(TemplatedControl.PaddingProperty, new Thickness(0)) }
@@ -208,6 +217,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                             {
                                 [!IsEnabledProperty] = new Binding("!Carregando"),
                                 [!ItemsControl.ItemsSourceProperty] = new Binding("Periodos"),
+                                ItemTemplate = (IDataTemplate)this.Resources["TemplateSelecao"]!,
                             }
                         }
                     }
@@ -236,6 +246,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     {
                         [!IsEnabledProperty] = new Binding("!Carregando"),
                         [!ItemsControl.ItemsSourceProperty] = new Binding("Veiculos"),
+                        ItemTemplate = (IDataTemplate)this.Resources["TemplateModoAmostragem"]!,
                     }
                 }
             };
@@ -315,7 +326,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     {
                         comboSensores,
                         comboTiposCalculo,
-                        new LegendasVeiculos
+                        (this.LegendasSensor = new LegendasVeiculos
                         {
                             [!IsVisibleProperty] = new Binding("LegendaVeiculosVisivel"),
                             [!LegendasVeiculos.ListaDadosProperty] = new Binding("ListaLegenda") { Mode = BindingMode.TwoWay },
@@ -324,8 +335,8 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                             [!LegendasVeiculos.Titulo01Property] = new Binding("Titulo01"),
                             [!LegendasVeiculos.Titulo02Property] = new Binding("Titulo02"),
                             [!LegendasVeiculos.Titulo03Property] = new Binding("Titulo03"),
-                        },
-                        new Componentes.LegendasFertil
+                        }),
+                        (this.LegendasFertil = new Componentes.LegendasFertil
                         {
                             [!IsVisibleProperty] = new Binding("LegendaFertilVisivel"),
                             [!Componentes.LegendasFertil.ListaDadosProperty] = new Binding("ListaLegenda") { Mode = BindingMode.TwoWay },
@@ -334,11 +345,17 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                             [!Componentes.LegendasFertil.Titulo01Property] = new Binding("Titulo01"),
                             [!Componentes.LegendasFertil.Titulo02Property] = new Binding("Titulo02"),
                             [!Componentes.LegendasFertil.Titulo03Property] = new Binding("Titulo03"),
-                        },
+                        }),
                     }
                 }
             };
             escopoNomes.Register("Expander003", this.Expander003);
+
+            this.PanelTrabalho = new StackPanel();
+            this.PanelUsuariosTrabalho = new StackPanel();
+            var botaoSelecionar = new Button { Margin = new Thickness(5), HorizontalAlignment = HorizontalAlignment.Center, Content = "Selecionar" };
+            botaoSelecionar.Click += this.Button_Click_Selecionar;
+            this.PanelGeralTrabalho = new StackPanel { Children = { this.PanelTrabalho, this.PanelUsuariosTrabalho, botaoSelecionar } };
 
             this.Expander004 = new Expander
             {
@@ -354,11 +371,12 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                         new Label { Content = "Trabalho" },
                     }
                 },
-                Content = new ListBox
+                Content = new StackPanel { Children = { new ListBox
                 {
                     [!IsEnabledProperty] = new Binding("!Carregando"),
                     [!ItemsControl.ItemsSourceProperty] = new Binding("Trabalhos"),
-                }
+                    ItemTemplate = (IDataTemplate)this.Resources["TemplateTalhao"]!,
+                }, this.PanelGeralTrabalho } }
             };
             escopoNomes.Register("Expander004", this.Expander004);
 
@@ -371,6 +389,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                 Content = new ListBox
                 {
                     [!ItemsControl.ItemsSourceProperty] = new Binding("Indicadores"),
+                    ItemTemplate = (IDataTemplate)this.Resources["TemplateStatus"]!,
                 }
             };
             escopoNomes.Register("Expander005", this.Expander005);
@@ -391,6 +410,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     {
                         [!IsEnabledProperty] = new Binding("!Carregando"),
                         [!ItemsControl.ItemsSourceProperty] = new Binding("Alarmes") { Mode = BindingMode.TwoWay },
+                        ItemTemplate = new FuncDataTemplate<object>((_, _) => CriarItemAlarme()),
                     }
                 }
             };
@@ -400,6 +420,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
             {
                 Name = "ConsoleMessages",
                 [!ItemsControl.ItemsSourceProperty] = new Binding("MensagensConsole"),
+                ItemTemplate = new FuncDataTemplate<object>((_, _) => CriarItemTexto()),
             };
             escopoNomes.Register("ConsoleMessages", this.ConsoleMessages);
 
@@ -533,6 +554,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                                     Height = 50,
                                     Classes = { "ButtonWhite" },
                                     IsChecked = false,
+                                    [!Button.CommandProperty] = new Binding("ComandoChangePerspective"),
                                     Content = new Panel
                                     {
                                         Children =
@@ -1036,15 +1058,16 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                                     UuidIntruduces = ModeloApresentacao.ApresentacaoMapaMaquina.MapaSensor.SensoresEquipamento!.FirstOrDefault()!.IdSquadra!.Replace("-", "");
                                 }
 
-                                // Starts after the recorded combo count. Child i is paired with
-                                // equipment i-1 of the selected job. For example, with a count of
-                                // 2 and 5 children, indices 3 and 4 are re-bound to equipment 2
-                                // and 3.
-                                for (int i = ContadorItensIniciais + 1; i < this.PanelGeralTrabalho.Children.Count; i++)
+                                // The equipment combos are the last children, one for each
+                                // equipment of the selected job in order. For example, with a
+                                // count of 2 and 5 children, indices 3 and 4 are re-bound to
+                                // equipment 0 and 1.
+                                int primeiroCombo = this.PanelGeralTrabalho.Children.Count - ContadorItensIniciais;
+                                for (int i = primeiroCombo; i < this.PanelGeralTrabalho.Children.Count; i++)
                                 {
                                     if (this.PanelGeralTrabalho.Children[i] is VComboBox vComboBox && vComboBox != null)
                                     {
-                                        var UUIDEquipamentoExterno = this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado.ListaEquipamentoTrabalho![i - 1]!.IdSquadra!.Replace("-", "");
+                                        var UUIDEquipamentoExterno = this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado.ListaEquipamentoTrabalho![i - primeiroCombo]!.IdSquadra!.Replace("-", "");
                                         var EquipamentoSensor = this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaSensor.SensoresEquipamento!.FirstOrDefault(x => x! != null && x.IdSquadra!.Replace("-", "") == UUIDEquipamentoExterno);
                                         // Re-binds the combo to the sensors whose dash-stripped
                                         // equipment id equals that equipment's id.

@@ -29,25 +29,13 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
             // touches the 3D view.
             ModeloApresentacao.ComandoChangePerspective = new SynchronizedCommand(Mapa3D.ChangeView, SynchronizationBehavior.UI);
             this.ModeloApresentacao.FinalizouProcesso += ModeloApresentacao_FinalizouProcesso;
+            this.ModeloApresentacao.IniciaProcesso += ModeloApresentacao_IniciaProcesso;
         }
 
         protected override void OnLoaded(RoutedEventArgs e)
         {
             base.OnLoaded(e);
             ModeloApresentacao.Log($"OnLoaded {ModeloApresentacao.EstaProcessando}").NoSync();
-        }
-
-
-        private async void Combo_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            // Skips while a recalculation runs, so overlapping selection changes never start a
-            // second CalcularLegendas before the first finishes.
-            if (ModeloApresentacao.EstaProcessando) return;
-            AbreFechaAguarde();
-            // The second toggle runs only after the awaited legend calculation completes, keeping
-            // the indicator visible for the whole recalculation.
-            await ModeloApresentacao.CalcularLegendas().WithSync();
-            AbreFechaAguarde();
         }
 
 
@@ -76,67 +64,6 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
             if (e.HeightChanged)
             {
                 Console.ScrollToEnd();
-            }
-        }
-
-        private void Button_Click_ZooIn(object? sender, RoutedEventArgs e)
-        {
-            Mapa3D.ZoomIn();
-        }
-
-        private void Button_Click_ZooOut(object? sender, RoutedEventArgs e)
-        {
-            Mapa3D.ZoomOut();
-        }
-
-        private void Button_Click_Open_Right_Menu(object? sender, RoutedEventArgs e)
-        {
-
-
-            var currentTransform = RightIcon.RenderTransform as TransformGroup;
-            var mirrorTransform = currentTransform?.Children[0] as ScaleTransform;
-
-            if (mirrorTransform != null)
-            {
-                // Flipping the sign of ScaleX mirrors the arrow icon, so it points the other way
-                // after each click; this assumes the first child of the group is the
-                // ScaleTransform.
-                mirrorTransform.ScaleX *= -1; // Inverte o espelhamento horizontal
-            }
-
-            // Alterna o estado do painel
-            if (InsidePanel.OpenPaneLength == 0)
-            {
-                InsidePanel.OpenPaneLength = 325;
-             
-            }
-            else
-            {
-                InsidePanel.OpenPaneLength = 0;
-            }
-        }
-
-        private void Button_Click_Open_Left_Menu(object? sender, RoutedEventArgs e)
-        {
-
-
-            var currentTransform = LeftIcon.RenderTransform as TransformGroup;
-            var mirrorTransform = currentTransform?.Children[0] as ScaleTransform;
-
-            if (mirrorTransform != null)
-            {
-                mirrorTransform.ScaleX *= -1; // Inverte o espelhamento horizontal
-            }
-
-            // Alterna o estado do painel
-            if (OutsidePanel.OpenPaneLength == 0)
-            {
-                OutsidePanel.OpenPaneLength = 325;
-             
-            }
-            else
-            {
-                OutsidePanel.OpenPaneLength = 0;
             }
         }
 

@@ -5,10 +5,6 @@ using Avalonia.Controls.Primitives;
 using Solribex.Apresentacao.Avalonia.Preview;
 using Avalonia.Markup.Xaml;
 using Solribex.Maquina.Agromapas.ModeloApresentacao.Mapas;
-using Solribex.Framework.Services;
-using Solribex.Framework.Mensagens;
-using Solribex.Maquina.Cadastro.Mapas3D.Mensagens;
-using ThemeColorApresentacao = Solribex.Maquina.Apresentacao.Design.ThemeColor;
 using Solribex.Presentation.View;
 using Avalonia.Controls.Shapes;
 using Avalonia.Media;
@@ -23,7 +19,7 @@ using Solribex.Maquina.Agromapas.ModeloApresentacao.Models;
 
 namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
 {
-    public partial class ApresentacaoMapaTrabalho : UserControl<ModeloApresentacaoMapaTrabalho, GeradorMapaParametros, object>
+    public partial class ApresentacaoMapaTrabalho
 	{
         /// <summary>
         /// Builds the alarm list item: a checkbox whose content is a row of colour marker, name and
