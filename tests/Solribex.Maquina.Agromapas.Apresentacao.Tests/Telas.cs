@@ -56,11 +56,24 @@ public sealed class Telas
     public static void Clicar(Control controle)
     {
         var janela = TopLevel.GetTopLevel(controle)!;
-        Dispatcher.UIThread.RunJobs();
-        var ponto = controle.TranslatePoint(new Point(controle.Bounds.Width / 2, controle.Bounds.Height / 2), janela)!.Value;
-        janela.MouseDown(ponto, MouseButton.Left);
-        janela.MouseUp(ponto, MouseButton.Left);
-        Dispatcher.UIThread.RunJobs();
+        controle.BringIntoView();
+        Point? ponto = null, anterior;
+        do
+        {
+            // Waits for the panes' animations to end, so that the control stays where it is clicked.
+            anterior = ponto;
+            Thread.Sleep(30);
+            AvaloniaHeadlessPlatform.ForceRenderTimerTick();
+            Dispatcher.UIThread.RunJobs();
+            ponto = controle.TranslatePoint(new Point(controle.Bounds.Width / 2, controle.Bounds.Height / 2), janela);
+        } while (ponto != anterior);
+        janela.MouseDown(ponto!.Value, MouseButton.Left);
+        janela.MouseUp(ponto.Value, MouseButton.Left);
+        for (var i = 0; i < 3; i++)
+        {
+            AvaloniaHeadlessPlatform.ForceRenderTimerTick();
+            Dispatcher.UIThread.RunJobs();
+        }
     }
 
     /// <summary>A click on a control the user cannot reach now (a closed pane): its Click event, after toggling a check box.</summary>
