@@ -2,6 +2,8 @@
 using System.Collections;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Avalonia.Layout;
 using Avalonia.Media;
 
 namespace Solribex.Apresentacao.Avalonia.Inputs;
@@ -20,6 +22,16 @@ public class VComboBox : ComboBox
     public static readonly StyledProperty<IBrush?> VPrincipalBorderBackgroundProperty = AvaloniaProperty.Register<VComboBox, IBrush?>(nameof(VPrincipalBorderBackground));
     public static readonly StyledProperty<double> VWidthProperty = AvaloniaProperty.Register<VComboBox, double>(nameof(VWidth), double.NaN);
     public static readonly StyledProperty<Rectangle?> VRecultProperty = AvaloniaProperty.Register<VComboBox, Rectangle?>(nameof(VRecult));
+
+    private readonly TextBlock legenda = new()
+    {
+        HorizontalAlignment = HorizontalAlignment.Left,
+        VerticalAlignment = VerticalAlignment.Top,
+        Margin = new Thickness(8, -10, 0, 0),
+        Padding = new Thickness(2, 0),
+        FontSize = 11,
+        IsHitTestVisible = false,
+    };
 
     protected override Type StyleKeyOverride => typeof(ComboBox);
 
@@ -58,13 +70,18 @@ public class VComboBox : ComboBox
             FontSize = VContentFontSize;
         else if (change.Property == VRecultProperty && VRecult is not null)
             Width = VRecult.Width;
-        else if (change.Property == VDescriptionTextProperty || change.Property == VIsDescriptionVisibleProperty)
+        else if (change.Property == VDescriptionTextProperty || change.Property == VIsDescriptionVisibleProperty || change.Property == VDescriptionBackgroundProperty
+                 || change.Property == VDescriptionForegroundProperty || change.Property == VDescriptionFontSizeProperty)
             AplicarLegenda();
     }
 
-    // ComboBox has no caption slot in Avalonia 11.3, so the caption is shown as the tooltip.
+    // ComboBox has no caption slot in Avalonia 11.3, so the caption is an adorner over the top border.
     private void AplicarLegenda()
     {
-        ToolTip.SetTip(this, VIsDescriptionVisible && !string.IsNullOrEmpty(VDescriptionText) ? VDescriptionText : null);
+        legenda.Text = VDescriptionText;
+        legenda.Background = VDescriptionBackground;
+        legenda.Foreground = VDescriptionForeground ?? Brushes.Gray;
+        if (!double.IsNaN(VDescriptionFontSize)) legenda.FontSize = VDescriptionFontSize;
+        AdornerLayer.SetAdorner(this, VIsDescriptionVisible && !string.IsNullOrEmpty(VDescriptionText) ? legenda : null);
     }
 }

@@ -10,7 +10,10 @@ public class MapaSensor(MaquinaAgromapas maquina)
     public List<SensorMapa>? SensoresEquipamento { get; set; }
 
     public Task EnviarComandoHabilitarTodosSensoresTrabalhoAsync(int? idTrabalho)
-        => Task.Run(() => maquina.HabilitarTodosSensores(idTrabalho!.Value));
+    {
+        maquina.HabilitarTodosSensores(idTrabalho!.Value);
+        return Task.CompletedTask;
+    }
 
     /// <summary>Clears the work's sensors, leaving enabled only those given.</summary>
     public void EnviarComandoLimparTodosSensoresTrabalho(List<SensorCadastro> sensores, int idTrabalho)
