@@ -21,6 +21,9 @@ namespace Solribex.Maquina.Agromapas.ModeloApresentacao.Mapas;
 /// <summary>The open work's data from the machine, and the commands sent to it.</summary>
 public class ApresentacaoMapaMaquina(MaquinaAgromapas maquina)
 {
+    /// <summary>The open work's record on the machine, which the machine's commands change.</summary>
+    private TrabalhoRegistrado registro = null!;
+
     public MapaApresentacaoTrabalho MapaApresentacaoTrabalho { get; } = new();
     public MapaSensor MapaSensor { get; } = new(maquina);
     public MapaTrabalho MapaTrabalho { get; } = new();
@@ -40,7 +43,7 @@ public class ApresentacaoMapaMaquina(MaquinaAgromapas maquina)
     /// <summary>Reads the work that the parameters name, with its readings inside their dates.</summary>
     public void Carregar(GeradorMapaParametros parametros)
     {
-        var registro = maquina.Trabalho(parametros.IdTrabalho);
+        registro = maquina.Trabalho(parametros.IdTrabalho);
         MapaTiposCalculo.TiposCalculo = [.. maquina.TiposCalculo.Select(t => new TipoCalculoProdutividade { Id = t.Id, Descricao = t.Descricao })];
         MapaTiposCalculo.TipoCalculoSelecionado = MapaTiposCalculo.TiposCalculo.FirstOrDefault(t => t.Id == registro.TipoCalculo);
         var trabalho = new TrabalhoMapa
@@ -84,11 +87,11 @@ public class ApresentacaoMapaMaquina(MaquinaAgromapas maquina)
         };
     })];
 
-    public List<AlarmeMapa> CriarAlarmes() => [.. maquina.Trabalho(MapaApresentacaoTrabalho.TrabalhoSelecionado!.Id ?? 0).Alarmes
+    public List<AlarmeMapa> CriarAlarmes() => [.. registro.Alarmes
         .Select(a => new AlarmeMapa { Nome = a.Nome, Descricao = a.Descricao, Cor = Brush.Parse(a.Cor), IdSensor = a.Sensor })];
 
-    public List<TalhaoTrabalho> CriarTalhoes() => [.. maquina.Trabalho(MapaApresentacaoTrabalho.TrabalhoSelecionado!.Id ?? 0).Talhoes
-        .Select(talhao => new TalhaoTrabalho { Descricao = MapaApresentacaoTrabalho.TrabalhoSelecionado.Descricao, Talhao = talhao })];
+    public List<TalhaoTrabalho> CriarTalhoes() => [.. registro.Talhoes
+        .Select(talhao => new TalhaoTrabalho { Descricao = registro.Nome, Talhao = talhao })];
 
     public List<Indicador> CriarIndicadores()
     {
@@ -112,7 +115,7 @@ public class ApresentacaoMapaMaquina(MaquinaAgromapas maquina)
         var dias = periodos.Where(p => p.ModoAmostragem).Select(p => p.Parametros.DataInicial.Date).ToHashSet();
         var equipamentos = veiculos.Where(v => v.ModoAmostagem).Select(v => v.IdEquipamento).ToHashSet();
         var sensoresAlarme = alarmes.Where(a => a.Selecionado).Select(a => a.IdSensor).ToHashSet();
-        var habilitados = maquina.Trabalho(trabalho.Id ?? 0).SensoresHabilitados;
+        var habilitados = registro.SensoresHabilitados;
         trabalho.DispositivosTrabalhandoPorAplicacao = MapaTrabalho.DispositivosTrabalhandoPorAplicacao = [.. trabalho.ListaEquipamentoTrabalho!
             .Where(e => equipamentos.Contains(e.Id))
             .Select(e => new DispositivoTrabalhandoPorAplicacao
