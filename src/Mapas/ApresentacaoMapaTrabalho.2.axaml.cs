@@ -1102,12 +1102,14 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     }
                     else if(VMComboBox.VDescriptionText == "Tipos de Cálculo")
                     {
-                          // Only a non-null choice updates the selected calculation type. Clearing
-                          // the combo leaves the previous value in place.
+                          // Only a non-null choice updates the selected calculation type and the
+                          // Trabalho pane's combo, which Selecionar reads. Clearing the combo leaves
+                          // the previous value in place.
                           var item = VMComboBox.SelectedItems!.OfType<ModeloApresentacao.Model.TipoCalculoProdutividade>().FirstOrDefault();
                           if (item is not null )
                           {
                              this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTiposCalculo!.TipoCalculoSelecionado = item;
+                             this.ComboTipoCalculo?.SelectedItem = item;
                           }
                     }
                 }

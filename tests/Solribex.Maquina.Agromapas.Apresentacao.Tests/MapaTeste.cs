@@ -36,7 +36,7 @@ public class MapaTeste
     }
 
     private MaquinaAgromapas Maquina => telas.Container.Resolve<MaquinaAgromapas>();
-    private static VComboBox Combo(Control mapa, string legenda) => Todos<VComboBox>(mapa).Last(c => c.VDescriptionText == legenda);
+    private static VComboBox Combo(Control mapa, string legenda) => Todos<VComboBox>(mapa).First(c => c.VDescriptionText == legenda);
     private static Mapa3DComponent Mapa3D(Control mapa) => Todos<Mapa3DComponent>(mapa).Single();
     private static SplitView Painel(Control mapa, string nome) => Todos<SplitView>(mapa).Single(s => s.Name == nome);
     private static Button SetaEsquerda(Control mapa) => Todos<Button>(mapa).Single(b => (b.Content as PathIcon)?.Name == "LeftIcon");
@@ -47,6 +47,13 @@ public class MapaTeste
     private static List<string?> Erros(ApresentacaoMapaTrabalho mapa)
         => [.. mapa.ModeloApresentacao.MensagensConsole.Where(m => m.IEventLogEntryType == EventLogEntryType.Error).Select(m => m.Mensagem)];
     private static CheckBox Caixa<T>(Control mapa, int indice) => Todos<CheckBox>(mapa).Where(c => c.DataContext is T).ElementAt(indice);
+
+    /// <summary>Opens the combo with a click and clicks the item in its list.</summary>
+    private static void Escolher(VComboBox combo, object item)
+    {
+        Clicar(combo);
+        Clicar(Todos<ComboBoxItem>(combo).First(i => i.DataContext == item));
+    }
 
     [AvaloniaFact]
     public void Abre_com_os_dados_do_trabalho_escolhido()
@@ -108,8 +115,9 @@ public class MapaTeste
         var mapa = Abrir(1);
         var tipos = mapa.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTiposCalculo;
         var combo = Combo(mapa, "Tipos de Cálculo");
-        combo.SelectedItem = tipos.TiposCalculo[1];
+        Escolher(combo, tipos.TiposCalculo[1]);
         Assert.Same(tipos.TiposCalculo[1], tipos.TipoCalculoSelecionado);
+        Assert.Same(tipos.TiposCalculo[1], mapa.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado!.TipoCalculoProdutividade);
         combo.SelectedItem = null;
         Assert.Same(tipos.TiposCalculo[1], tipos.TipoCalculoSelecionado);
     }
@@ -130,24 +138,20 @@ public class MapaTeste
     }
 
     [AvaloniaFact]
-    public void Selecionar_manda_o_tipo_de_calculo_aproxima_e_atualiza_mapa_e_legendas()
+    public void Selecionar_manda_o_tipo_de_calculo_escolhido_aproxima_e_atualiza_mapa_e_legendas()
     {
         var mapa = Abrir(2);
-        var tipos = mapa.ModeloApresentacao.TiposCalculo;
-        Combo(mapa, "Tipos de Cálculo").SelectedItem = tipos[0];
+        Escolher(Combo(mapa, "Tipos de Cálculo"), mapa.ModeloApresentacao.TiposCalculo[0]);
         Clicar(Botao(mapa, "Selecionar"));
         Assert.Equal(1, Maquina.Trabalho(2).TipoCalculo);
+        Assert.Equal("Tipo de cálculo: Media", mapa.ModeloApresentacao.MensagensConsole.Last().Mensagem);
         Assert.Equal("( P Media )", Todos<LegendasVeiculos>(mapa).Single().Titulo02);
         Assert.Equal(1.25, Mapa3D(mapa).Zoom);
         Assert.Equal([1, 2, 3], SensoresNoMapa(mapa));
-
-        Combo(mapa, "Tipos de Cálculo").SelectedItem = null;
-        Clicar(Botao(mapa, "Selecionar"));
-        Assert.Equal("Selecione o Tipo de Calculo!", MessageToSolribex.UltimaMensagem);
     }
 
     [AvaloniaFact]
-    public void Selecionar_recusa_trabalho_sem_tipo_de_calculo_e_erro_ao_escolher_sensor_vai_ao_console()
+    public void Selecionar_recusa_trabalho_sem_tipo_de_calculo_ate_um_ser_escolhido_e_erro_ao_escolher_sensor_vai_ao_console()
     {
         var mapa = Abrir(12);
         Clicar(Botao(mapa, "Selecionar"));
@@ -157,6 +161,10 @@ public class MapaTeste
         Combo(mapa, "Sensores").SelectedItem = Sensor(mapa, 1);
         Assert.Single(Erros(mapa));
         Assert.Same(mapa, telas.Janela.Content);
+
+        Escolher(Combo(mapa, "Tipos de Cálculo"), mapa.ModeloApresentacao.TiposCalculo[0]);
+        Clicar(Botao(mapa, "Selecionar"));
+        Assert.Equal(1, Maquina.Trabalho(12).TipoCalculo);
     }
 
     [AvaloniaFact]

@@ -45,16 +45,15 @@ public class ApresentacaoMapaMaquina(MaquinaAgromapas maquina)
     {
         registro = maquina.Trabalho(parametros.IdTrabalho);
         MapaTiposCalculo.TiposCalculo = [.. maquina.TiposCalculo.Select(t => new TipoCalculoProdutividade { Id = t.Id, Descricao = t.Descricao })];
-        MapaTiposCalculo.TipoCalculoSelecionado = MapaTiposCalculo.TiposCalculo.FirstOrDefault(t => t.Id == registro.TipoCalculo);
         var trabalho = new TrabalhoMapa
         {
             Id = registro.Id,
             Descricao = registro.Nome,
-            TipoCalculoProdutividade = MapaTiposCalculo.TipoCalculoSelecionado,
+            TipoCalculoProdutividade = MapaTiposCalculo.TiposCalculo.FirstOrDefault(t => t.Id == registro.TipoCalculo),
             ListaEquipamentoTrabalho = [.. registro.Equipamentos.Select(id => maquina.Equipamentos.Single(e => e.Id == id))
                 .Select(e => new EquipamentoTrabalho { Id = e.Id, IdSquadra = e.Id, TipoEquipamento = e.Tipo, Sentido = e.Sentido })],
         };
-        MapaApresentacaoTrabalho.TrabalhoSelecionado = trabalho;
+        MapaApresentacaoTrabalho.TrabalhoSelecionado = MapaTiposCalculo.Trabalho = trabalho;
         MapaSensor.SensoresEquipamento = [.. maquina.Sensores.Where(s => registro.Equipamentos.Contains(s.Equipamento)).Select(s => new SensorMapa
         {
             Id = s.Id,
@@ -137,7 +136,10 @@ public class MapaApresentacaoTrabalho
 public class MapaTiposCalculo
 {
     public List<TipoCalculoProdutividade> TiposCalculo { get; set; } = [];
-    public TipoCalculoProdutividade? TipoCalculoSelecionado { get; set; }
+    public TrabalhoMapa? Trabalho { get; set; }
+
+    /// <summary>The type chosen is the open work's, which Selecionar checks and sends.</summary>
+    public TipoCalculoProdutividade? TipoCalculoSelecionado { get => Trabalho?.TipoCalculoProdutividade; set => Trabalho!.TipoCalculoProdutividade = value; }
 }
 
 /// <summary>The devices on the map and the legends computed from their readings.</summary>

@@ -36,7 +36,7 @@ public class ModeloApresentacaoMapaTrabalho(ApresentacaoMapaMaquina apresentacao
     public TipoCalculoProdutividade? TipoCalculoSelecionado
     {
         get => ApresentacaoMapaMaquina.MapaTiposCalculo.TipoCalculoSelecionado;
-        set => ApresentacaoMapaMaquina.MapaTiposCalculo.TipoCalculoSelecionado = value;
+        set => ApresentacaoMapaMaquina.MapaTiposCalculo.TipoCalculoSelecionado = value ?? TipoCalculoSelecionado;
     }
 
     public bool LegendaVeiculosVisivel => true;
