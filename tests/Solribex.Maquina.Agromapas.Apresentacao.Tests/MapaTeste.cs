@@ -12,6 +12,7 @@ using Solribex.Maquina.Agromapas.Apresentacao.Componentes;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Alarme;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Trabalho;
+using Solribex.Maquina.Agromapas.ModeloApresentacao.Mapas;
 using Solribex.Maquina.Agromapas.ModeloApresentacao.Model;
 using Solribex.Maquina.Cadastro.Mapas3D.Avalonia;
 using Solribex.Maquina.Dados;
@@ -53,6 +54,17 @@ public class MapaTeste
     {
         Clicar(combo);
         Clicar(Todos<ComboBoxItem>(combo).First(i => i.DataContext == item));
+    }
+
+    /// <summary>Each legend that shows holds the ranges of its own kind of sensor on the map.</summary>
+    private static void LegendasDoSeuTipo(ApresentacaoMapaTrabalho mapa)
+    {
+        var mapaTrabalho = mapa.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho;
+        List<(float, float, float)> Faixas(IEnumerable<LegendaFixaMapa> faixas) => [.. faixas.Select(f => (f.De, f.Ate, f.Hectares))];
+        var veiculos = Todos<LegendasVeiculos>(mapa).Single();
+        var fertil = Todos<LegendasFertil>(mapa).Single();
+        if (veiculos.IsVisible) Assert.Equal(Faixas(mapaTrabalho.RetornaSensorLegenda()), Faixas(veiculos.ListaDados));
+        if (fertil.IsVisible) Assert.Equal(Faixas(mapaTrabalho.RetornaSensorFertilLegenda()), Faixas(fertil.ListaDados));
     }
 
     [AvaloniaFact]
@@ -200,6 +212,8 @@ public class MapaTeste
         Assert.Contains(modelo.Indicadores, i => i.Status.LabelToDisplay == "Leituras: 18");
         Assert.True(expansor.IsExpanded);
         Assert.Equal([true], sobreposicao);
+        Assert.True(Todos<LegendasVeiculos>(mapa).Single().IsVisible);
+        LegendasDoSeuTipo(mapa);
 
         Marcar(Caixa<AlarmeMapa>(mapa, 0), true);
         Assert.Equal([2], SensoresNoMapa(mapa));
@@ -207,6 +221,15 @@ public class MapaTeste
         Marcar(Caixa<Veiculo>(mapa, 0), false);
         Assert.Empty(SensoresNoMapa(mapa));
         Assert.Empty(modelo.ListaLegenda);
+
+        // With only the fertility sensor enabled, its legend shows its ranges.
+        Marcar(Caixa<AlarmeMapa>(mapa, 0), false);
+        Marcar(Caixa<Veiculo>(mapa, 0), true);
+        Escolher(Combo(mapa, "Sensores"), Sensor(mapa, 3));
+        Esperar(() => Maquina.Trabalho(2).SensoresHabilitados.SequenceEqual([3]));
+        Marcar(Caixa<Periodo>(mapa, 0), true);
+        Assert.NotEmpty(Todos<LegendasFertil>(mapa).Single(l => l.IsVisible).ListaDados);
+        LegendasDoSeuTipo(mapa);
     }
 
     [AvaloniaFact]

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Solribex.Framework.ModeloApresentacao;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Alarme;
-using Solribex.Maquina.Agromapas.Apresentacao.Mapas.EnumSensor;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Indicador;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Trabalho;
 using Solribex.Maquina.Agromapas.ModeloApresentacao.Model;
@@ -39,8 +38,9 @@ public class ModeloApresentacaoMapaTrabalho(ApresentacaoMapaMaquina apresentacao
         set => ApresentacaoMapaMaquina.MapaTiposCalculo.TipoCalculoSelecionado = value ?? TipoCalculoSelecionado;
     }
 
-    public bool LegendaVeiculosVisivel => true;
-    public bool LegendaFertilVisivel => Sensores.Any(s => s.Tipo == TipoSensor.Fertilidade);
+    /// <summary>Both legends bind ListaLegenda, so only the one of the kind it holds shows.</summary>
+    public bool LegendaVeiculosVisivel => !LegendaFertilVisivel;
+    public bool LegendaFertilVisivel { get; private set; }
     public List<LegendaFixaMapa> ListaLegenda { get; set; } = [];
     public bool PercentualVisivel => true;
     public string? TipoDesvio { get; set; }
@@ -86,7 +86,11 @@ public class ModeloApresentacaoMapaTrabalho(ApresentacaoMapaMaquina apresentacao
             ApresentacaoMapaMaquina.AtualizarDispositivos(Periodos, Veiculos, Alarmes);
             var trabalhoSelecionado = ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado!;
             Indicadores = ApresentacaoMapaMaquina.CriarIndicadores();
-            ListaLegenda = ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorLegenda();
+            // The productivity ranges, or the fertility ones where the map has no productivity readings.
+            var legendaVeiculos = ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorLegenda();
+            var legendaFertil = ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorFertilLegenda();
+            LegendaFertilVisivel = legendaVeiculos.Count == 0 && legendaFertil.Count > 0;
+            ListaLegenda = LegendaFertilVisivel ? legendaFertil : legendaVeiculos;
             TipoDesvio = trabalhoSelecionado.TipoCalculoProdutividade?.Descricao;
             Titulo02 = $"( P {TipoDesvio} )";
             Titulo03 = $"+ ( {trabalhoSelecionado.ListaEquipamentoTrabalho?.FirstOrDefault()?.Sentido} )";
