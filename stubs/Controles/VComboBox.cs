@@ -33,6 +33,15 @@ public class VComboBox : ComboBox
         IsHitTestVisible = false,
     };
 
+    // The caption shows only while its combo does (hiding the combo or an ancestor runs a layout
+    // pass). The adorner is clipped to the combo's clip, so the combo does not clip to its bounds
+    // and the caption's part above the top border shows too.
+    public VComboBox()
+    {
+        ClipToBounds = false;
+        LayoutUpdated += (_, _) => legenda.IsVisible = IsEffectivelyVisible;
+    }
+
     protected override Type StyleKeyOverride => typeof(ComboBox);
 
     public double VContentFontSize { get => GetValue(VContentFontSizeProperty); set => SetValue(VContentFontSizeProperty, value); }
