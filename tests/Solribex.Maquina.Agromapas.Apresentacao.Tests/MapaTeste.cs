@@ -222,12 +222,11 @@ public class MapaTeste
         Assert.Empty(SensoresNoMapa(mapa));
         Assert.Empty(modelo.ListaLegenda);
 
-        // With only the fertility sensor enabled, its legend shows its ranges.
+        // With only the fertility sensor enabled, its legend shows its ranges at once, before any tick.
         Marcar(Caixa<AlarmeMapa>(mapa, 0), false);
         Marcar(Caixa<Veiculo>(mapa, 0), true);
         Escolher(Combo(mapa, "Sensores"), Sensor(mapa, 3));
         Esperar(() => Maquina.Trabalho(2).SensoresHabilitados.SequenceEqual([3]));
-        Marcar(Caixa<Periodo>(mapa, 0), true);
         Assert.NotEmpty(Todos<LegendasFertil>(mapa).Single(l => l.IsVisible).ListaDados);
         LegendasDoSeuTipo(mapa);
     }

@@ -38,10 +38,15 @@ public class ModeloApresentacaoMapaTrabalho(ApresentacaoMapaMaquina apresentacao
         set => ApresentacaoMapaMaquina.MapaTiposCalculo.TipoCalculoSelecionado = value ?? TipoCalculoSelecionado;
     }
 
-    /// <summary>Both legends bind ListaLegenda, so only the one of the kind it holds shows.</summary>
+    /// <summary>Both legends bind ListaLegenda, so only the one of the kind on the map shows: fertility where the map has no productivity readings.</summary>
     public bool LegendaVeiculosVisivel => !LegendaFertilVisivel;
-    public bool LegendaFertilVisivel { get; private set; }
-    public List<LegendaFixaMapa> ListaLegenda { get; set; } = [];
+    public bool LegendaFertilVisivel => ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorLegenda().Count == 0 && ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorFertilLegenda().Count > 0;
+    /// <summary>The screen writes its legends' lists back here after it changes the map's devices, so the legend that shows is picked anew.</summary>
+    public List<LegendaFixaMapa> ListaLegenda
+    {
+        get;
+        set { field = value; TriggerPropertyChanged(nameof(LegendaFertilVisivel)); TriggerPropertyChanged(nameof(LegendaVeiculosVisivel)); }
+    } = [];
     public bool PercentualVisivel => true;
     public string? TipoDesvio { get; set; }
     public string Titulo01 => "Kg/ha";
@@ -86,11 +91,7 @@ public class ModeloApresentacaoMapaTrabalho(ApresentacaoMapaMaquina apresentacao
             ApresentacaoMapaMaquina.AtualizarDispositivos(Periodos, Veiculos, Alarmes);
             var trabalhoSelecionado = ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado!;
             Indicadores = ApresentacaoMapaMaquina.CriarIndicadores();
-            // The productivity ranges, or the fertility ones where the map has no productivity readings.
-            var legendaVeiculos = ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorLegenda();
-            var legendaFertil = ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorFertilLegenda();
-            LegendaFertilVisivel = legendaVeiculos.Count == 0 && legendaFertil.Count > 0;
-            ListaLegenda = LegendaFertilVisivel ? legendaFertil : legendaVeiculos;
+            ListaLegenda = LegendaFertilVisivel ? ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorFertilLegenda() : ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorLegenda();
             TipoDesvio = trabalhoSelecionado.TipoCalculoProdutividade?.Descricao;
             Titulo02 = $"( P {TipoDesvio} )";
             Titulo03 = $"+ ( {trabalhoSelecionado.ListaEquipamentoTrabalho?.FirstOrDefault()?.Sentido} )";
