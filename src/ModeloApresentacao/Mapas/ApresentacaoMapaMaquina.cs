@@ -153,13 +153,18 @@ public class MapaTrabalho
 
     public List<LegendaFixaMapa> RetornaSensorFertilLegenda() => Legenda(TipoSensor.Fertilidade);
 
+    /// <summary>Whether the map's devices hold readings of this kind, that is, whether its legend has ranges.</summary>
+    public bool TemLeituras(TipoSensor tipo) => Leituras(tipo).Any();
+
+    private IEnumerable<LeituraRegistrada> Leituras(TipoSensor tipo) => DispositivosTrabalhandoPorAplicacao.SelectMany(d => d.Dispositivos ?? []).Where(s => s.Tipo == tipo).SelectMany(s => s.Leituras);
+
     /// <summary>
     /// Splits the readings' values into seven equal ranges from the least to the greatest; each
     /// range gets its readings, their hectares, its share of all hectares in percent and their mean.
     /// </summary>
     private List<LegendaFixaMapa> Legenda(TipoSensor tipo)
     {
-        var leituras = DispositivosTrabalhandoPorAplicacao.SelectMany(d => d.Dispositivos ?? []).Where(s => s.Tipo == tipo).SelectMany(s => s.Leituras).ToList();
+        var leituras = Leituras(tipo).ToList();
         if (leituras.Count == 0) return [];
         double minimo = leituras.Min(l => l.Valor), passo = (leituras.Max(l => l.Valor) - minimo) / Faixas, total = leituras.Sum(l => l.Hectares);
         int FaixaDe(double valor) => passo == 0 ? 0 : Math.Min(Faixas - 1, (int)((valor - minimo) / passo));

@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Solribex.Framework.ModeloApresentacao;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Alarme;
+using Solribex.Maquina.Agromapas.Apresentacao.Mapas.EnumSensor;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Indicador;
 using Solribex.Maquina.Agromapas.Apresentacao.Mapas.Trabalho;
 using Solribex.Maquina.Agromapas.ModeloApresentacao.Model;
@@ -40,7 +41,7 @@ public class ModeloApresentacaoMapaTrabalho(ApresentacaoMapaMaquina apresentacao
 
     /// <summary>Both legends bind ListaLegenda, so only the one of the kind on the map shows: fertility where the map has no productivity readings.</summary>
     public bool LegendaVeiculosVisivel => !LegendaFertilVisivel;
-    public bool LegendaFertilVisivel => ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorLegenda().Count == 0 && ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorFertilLegenda().Count > 0;
+    public bool LegendaFertilVisivel => !ApresentacaoMapaMaquina.MapaTrabalho.TemLeituras(TipoSensor.Produtividade) && ApresentacaoMapaMaquina.MapaTrabalho.TemLeituras(TipoSensor.Fertilidade);
     /// <summary>The screen writes its legends' lists back here after it changes the map's devices, so the legend that shows is picked anew.</summary>
     public List<LegendaFixaMapa> ListaLegenda
     {
