@@ -857,8 +857,9 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                 {
                     // The branch is chosen by the combo's VDescriptionText, not by the combo
                     // instance. Renaming the "Sensores", "Operador" or "Tipos de Cálculo" captions
-                    // changes which branch runs.
-                    if (VMComboBox.VDescriptionText == "Sensores")
+                    // changes which branch runs. The per-equipment combos, the only combos placed
+                    // straight in PanelGeralTrabalho, list sensors too and take the "Sensores" branch.
+                    if (VMComboBox.VDescriptionText == "Sensores" || VMComboBox.Parent == this.PanelGeralTrabalho)
                     {
                         ComboBoxItems = [.. VMComboBox.SelectedItems!.OfType<Sensor.Sensor>()];                        
                         // An empty selection sends the command that enables every sensor of the
@@ -935,9 +936,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
 
                                         if (Equipamento.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).All(x => x.IdSquadra == dispositivo.CodigoUUIDEquipamento))
                                         {                                        
-                                            // Finds the kept devices that are not among this
-                                            // equipment's sensors and adds a clone of each.
-                                            var symmetricDifference = dTrabalhando.Except(Equipamento.Where(x=> x.IdSquadra == dispositivo.CodigoUUIDEquipamento).Select(c=> c).ToList()).ToList();
+                                            // Finds this equipment's selected sensors that are not
+                                            // kept, such as those an earlier selection left out,
+                                            // and adds a clone of each.
+                                            var symmetricDifference = Equipamento.Where(x=> x.IdSquadra == dispositivo.CodigoUUIDEquipamento && ListaIdsDesejados!.Contains(x.Id!.Value)).Except(dTrabalhando).ToList();
 
                                             foreach (var item in symmetricDifference)
                                             {
@@ -958,18 +960,18 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                                     sensor!.MantenhaNaQueue = true;
                                 }
 
-                                // Overwrites the entry's equipment id with the first matching
-                                // equipment. It becomes null when Equipamento has no items.
-                                dispositivo.CodigoUUIDEquipamento = Equipamento?.FirstOrDefault()?.IdSquadra;
+                                // Gives an entry with no equipment id the first matching
+                                // equipment; an entry keeps the id of its own equipment.
+                                dispositivo.CodigoUUIDEquipamento ??= Equipamento?.FirstOrDefault()?.IdSquadra;
                                 dispositivo.Dispositivos = [.. dTrabalhando];
                             }
 
                             this.Mapa3D.DispositivosTrabalhandoPorAplicacao = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao;
                             
                             this.LegendasSensor.ListaDados = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorLegenda();
-                            this.LegendasSensor.TipoDesvio = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()!.TipoCalculoProdutividade!.Descricao;
-                            this.LegendasSensor.Titulo02 = "( P " + this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()!.TipoCalculoProdutividade!.Descricao! + " )";
-                            this.LegendasSensor.Titulo03 = "+ ( " + ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()!.ListaEquipamentoTrabalho![0]!.Sentido +" )";
+                            this.LegendasSensor.TipoDesvio = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()?.TipoCalculoProdutividade!.Descricao;
+                            this.LegendasSensor.Titulo02 = "( P " + this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()?.TipoCalculoProdutividade!.Descricao! + " )";
+                            this.LegendasSensor.Titulo03 = "+ ( " + ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()?.ListaEquipamentoTrabalho![0]!.Sentido +" )";
                             this.LegendasFertil.ListaDados = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorFertilLegenda();
                             // Removes only the dynamically added equipment combos. The three fixed
                             // combos are recognised by their caption text, so those strings must
@@ -1222,9 +1224,9 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                 // of that job's first equipment.
                 this.Mapa3D!.DispositivosTrabalhandoPorAplicacao = this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado!.DispositivosTrabalhandoPorAplicacao;
                 this.LegendasSensor!.ListaDados = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho!.RetornaSensorLegenda();
-                this.LegendasSensor.TipoDesvio = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()!.TipoCalculoProdutividade!.Descricao;
-                this.LegendasSensor.Titulo02 = "( P " + this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()!.TipoCalculoProdutividade!.Descricao! + " )";                
-                this.LegendasSensor.Titulo03 = "+ ( " + this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()!.ListaEquipamentoTrabalho![0].Sentido + " )";
+                this.LegendasSensor.TipoDesvio = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()?.TipoCalculoProdutividade!.Descricao;
+                this.LegendasSensor.Titulo02 = "( P " + this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()?.TipoCalculoProdutividade!.Descricao! + " )";                
+                this.LegendasSensor.Titulo03 = "+ ( " + this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.DispositivosTrabalhandoPorAplicacao.Select(x => x.TrabalhoSelecionado).FirstOrDefault()?.ListaEquipamentoTrabalho![0].Sentido + " )";
                 this.LegendasFertil!.ListaDados = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho.RetornaSensorFertilLegenda();
             }, DispatcherPriority.Loaded);
             #pragma warning restore CS4014

@@ -105,9 +105,22 @@ public class MapaTeste
         Assert.Equal(3, Combo(mapa, "Plantadeira").ItemCount);
         Assert.Empty(Erros(mapa));
 
+        // A later choice brings back a sensor that the first one left off, and the equipment's combo chooses too.
+        Escolher(Combo(mapa, "Sensores"), Sensor(mapa, 2));
+        Assert.Equal([2], SensoresNoMapa(mapa));
+        Escolher(Combo(mapa, "Plantadeira"), Sensor(mapa, 1));
+        Esperar(() => Maquina.Trabalho(2).SensoresHabilitados.SequenceEqual([1]));
+        Assert.Equal([1], SensoresNoMapa(mapa));
+
         Combo(mapa, "Sensores").SelectedItem = null;
         Esperar(() => Maquina.Trabalho(2).SensoresHabilitados.SequenceEqual([1, 2, 3]));
         Assert.Equal(0.0, Mapa3D(mapa).VMap3DPlanoOpacidade);
+
+        // With no vehicle ticked the map has no devices; a choice still builds the equipment's combo.
+        Marcar(Caixa<Veiculo>(mapa, 0), false);
+        Escolher(Combo(mapa, "Sensores"), Sensor(mapa, 1));
+        Assert.Empty(Erros(mapa));
+        Assert.Equal(3, Combo(mapa, "Plantadeira").ItemCount);
     }
 
     [AvaloniaFact]
@@ -119,6 +132,10 @@ public class MapaTeste
         Assert.Equal([1, 2, 3], Combo(mapa, "Plantadeira").Items.Cast<SensorMapa>().Select(s => s.Id));
         Assert.Equal([4], Combo(mapa, "Adubadora").Items.Cast<SensorMapa>().Select(s => s.Id));
         Assert.Empty(Erros(mapa));
+
+        // The Adubadora keeps its own equipment, so a later Plantadeira sensor is filtered as a first choice is.
+        Escolher(Combo(mapa, "Sensores"), Sensor(mapa, 1));
+        Assert.Equal([1, 4], SensoresNoMapa(mapa));
     }
 
     [AvaloniaFact]
