@@ -67,21 +67,20 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
             }
         }
 
-        private void CheckBox_On_Checked(object? sender, RoutedEventArgs e)
+        private async void CheckBox_On_Checked(object? sender, RoutedEventArgs e)
         {
             if (ModeloApresentacao.EstaProcessando) return;
             AbreFechaAguarde();
-            // This call is not awaited, so the following toggle can clear the indicator before
-            // UpdateSectionWorks has finished.
-            ModeloApresentacao.UpdateSectionWorks().WithSync();
+            // Awaited, so the indicator and the guard hold until UpdateSectionWorks has finished.
+            await ModeloApresentacao.UpdateSectionWorks().WithSync();
             AbreFechaAguarde();
         }
 
-        private void CheckBox_On_Checked_Alarm(object? sender, RoutedEventArgs e)
+        private async void CheckBox_On_Checked_Alarm(object? sender, RoutedEventArgs e)
         {
             if (ModeloApresentacao.EstaProcessando) return;
             AbreFechaAguarde();
-            ModeloApresentacao.UpdateSectionWorks().WithSync();
+            await ModeloApresentacao.UpdateSectionWorks().WithSync();
             AbreFechaAguarde();
         }
 
