@@ -8,16 +8,20 @@ using System.Linq.Expressions;
 namespace Solribex.Maquina.Agromapas.Apresentacao.Converters
 {
     /// <summary>
-    /// Shows only the seconds of a DateTime as two digits, e.g. 09.
+    /// Shows only the seconds of a DateTime as two digits, e.g. 09. Edited seconds go back into
+    /// the last DateTime shown, so its date, hour and minutes stay.
     /// </summary>
     internal sealed class SecondsToStringConverter : IValueConverter
     {
+        private DateTime? ultimoValor;
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (culture == null) culture = CultureInfo.CurrentCulture;
 
             if (value is DateTime dateValue)
             {
+                ultimoValor = dateValue;
                 return dateValue.ToString("ss", culture);
             }
 
@@ -32,7 +36,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Converters
             if( value != null)
             if( DateTime.TryParseExact(value as string, "ss", culture, DateTimeStyles.None, out DateTime date))
             {
-                    return date;
+                    return ultimoValor?.AddSeconds(date.Second - ultimoValor.Value.Second) ?? date;
             }
 
             return new BindingNotification(value);

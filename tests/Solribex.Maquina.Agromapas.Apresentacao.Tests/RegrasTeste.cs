@@ -61,10 +61,12 @@ public class RegrasTeste
     }
 
     [Fact]
-    public void Segundos_aparecem_com_dois_digitos_e_o_que_nao_e_data_vira_aviso()
+    public void Segundos_aparecem_com_dois_digitos_voltam_na_mesma_data_e_hora_e_o_que_nao_e_data_vira_aviso()
     {
         var conversor = new SecondsToStringConverter();
         Assert.Equal("09", conversor.Convert(new DateTime(2024, 1, 1, 10, 20, 9), typeof(string), null!, CultureInfo.InvariantCulture));
         Assert.IsType<BindingNotification>(conversor.Convert("x", typeof(string), null!, CultureInfo.InvariantCulture));
+        // Edited seconds keep the date, hour and minutes shown.
+        Assert.Equal(new DateTime(2024, 1, 1, 10, 20, 45), conversor.ConvertBack("45", typeof(DateTime), null!, CultureInfo.InvariantCulture));
     }
 }
