@@ -524,10 +524,9 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Componentes
             Legenda06De = "5.10";
             Legenda06Ate = "5.3";
 
-            // Range 7 repeats the bounds of range 6, 5.10 to 5.3, rather than continuing the 0.2
-            // steps.
-            Legenda07De = "5.10";
-            Legenda07Ate = "5.3";
+            // Range 7 continues the 0.2 steps, 5.30 to 5.5.
+            Legenda07De = "5.30";
+            Legenda07Ate = "5.5";
 
             // Hectare samples sum to 101,65 ha (0,01 + 19,35 + 18 + 17,81 + 20,41 + 8 + 18,07).
             // Nothing here relates them to the percent column.

@@ -182,8 +182,8 @@ public class LegendasVeiculos : TemplatedControl
         Legenda06De = "5.10";
         Legenda06Ate = "5.3";
         
-        Legenda07De = "5.10";
-        Legenda07Ate = "5.3";
+        Legenda07De = "5.30";
+        Legenda07Ate = "5.5";
 
         // The hectare and percentage samples are written with a comma as the decimal separator,
         // while the range bounds above use a dot. This control performs no conversion between the
