@@ -45,12 +45,12 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
     {
         private VLoadingBar VLoadingBar = null!;
         private SplitView OutsidePanel = null!;
-        private Expander Expander001 = null!;
-        private Expander Expander002 = null!;
-        private Expander Expander003 = null!;
-        private Expander Expander004 = null!;
-        private Expander Expander005 = null!;
-        private Expander Expander006 = null!;
+        private Expander ExpanderPeriodo = null!;
+        private Expander ExpanderVeiculos = null!;
+        private Expander ExpanderLegenda = null!;
+        private Expander ExpanderTrabalho = null!;
+        private Expander ExpanderIndicadores = null!;
+        private Expander ExpanderAlarmes = null!;
         private VCalendarDatePicker DataInicial = null!;
         private VCalendarDatePicker DataFinal = null!;
         private SplitView InsidePanel = null!;
@@ -178,9 +178,9 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
             };
             escopoNomes.Register("DataFinal", this.DataFinal);
 
-            this.Expander001 = new Expander
+            this.ExpanderPeriodo = new Expander
             {
-                Name = "Expander001",
+                Name = "ExpanderPeriodo",
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 IsExpanded = true,
                 Header = new StackPanel
@@ -223,11 +223,11 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     }
                 }
             };
-            escopoNomes.Register("Expander001", this.Expander001);
+            escopoNomes.Register("ExpanderPeriodo", this.ExpanderPeriodo);
 
-            this.Expander002 = new Expander
+            this.ExpanderVeiculos = new Expander
             {
-                Name = "Expander002",
+                Name = "ExpanderVeiculos",
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 IsExpanded = false,
                 Header = new StackPanel
@@ -250,7 +250,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     }
                 }
             };
-            escopoNomes.Register("Expander002", this.Expander002);
+            escopoNomes.Register("ExpanderVeiculos", this.ExpanderVeiculos);
 
             var comboSensores = new VComboBox
             {
@@ -306,9 +306,9 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
             };
             comboTiposCalculo.SelectionChanged += this.Combo_SelectionChanged;
 
-            this.Expander003 = new Expander
+            this.ExpanderLegenda = new Expander
             {
-                Name = "Expander003",
+                Name = "ExpanderLegenda",
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 IsExpanded = false,
                 Header = new StackPanel
@@ -349,7 +349,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     }
                 }
             };
-            escopoNomes.Register("Expander003", this.Expander003);
+            escopoNomes.Register("ExpanderLegenda", this.ExpanderLegenda);
 
             this.PanelTrabalho = new StackPanel();
             this.PanelUsuariosTrabalho = new StackPanel();
@@ -357,9 +357,9 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
             botaoSelecionar.Click += this.Button_Click_Selecionar;
             this.PanelGeralTrabalho = new StackPanel { Children = { this.PanelTrabalho, this.PanelUsuariosTrabalho, botaoSelecionar } };
 
-            this.Expander004 = new Expander
+            this.ExpanderTrabalho = new Expander
             {
-                Name = "Expander004",
+                Name = "ExpanderTrabalho",
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 IsExpanded = false,
                 Header = new StackPanel
@@ -378,11 +378,11 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     ItemTemplate = (IDataTemplate)this.Resources["TemplateTalhao"]!,
                 }, this.PanelGeralTrabalho } }
             };
-            escopoNomes.Register("Expander004", this.Expander004);
+            escopoNomes.Register("ExpanderTrabalho", this.ExpanderTrabalho);
 
-            this.Expander005 = new Expander
+            this.ExpanderIndicadores = new Expander
             {
-                Name = "Expander005",
+                Name = "ExpanderIndicadores",
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 IsExpanded = false,
                 Header = "Indicadores",
@@ -392,11 +392,11 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     ItemTemplate = (IDataTemplate)this.Resources["TemplateStatus"]!,
                 }
             };
-            escopoNomes.Register("Expander005", this.Expander005);
+            escopoNomes.Register("ExpanderIndicadores", this.ExpanderIndicadores);
 
-            this.Expander006 = new Expander
+            this.ExpanderAlarmes = new Expander
             {
-                Name = "Expander006",
+                Name = "ExpanderAlarmes",
                 Padding = new Thickness(0),
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 IsExpanded = false,
@@ -414,7 +414,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     }
                 }
             };
-            escopoNomes.Register("Expander006", this.Expander006);
+            escopoNomes.Register("ExpanderAlarmes", this.ExpanderAlarmes);
 
             this.ConsoleMessages = new ListBox
             {
@@ -517,8 +517,8 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                     {
                         Children =
                         {
-                            this.Expander005,
-                            this.Expander006,
+                            this.ExpanderIndicadores,
+                            this.ExpanderAlarmes,
                             new Expander
                             {
                                 Padding = new Thickness(0),
@@ -603,10 +603,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                                     }
                                 }
                             },
-                            this.Expander001,
-                            this.Expander002,
-                            this.Expander003,
-                            this.Expander004,
+                            this.ExpanderPeriodo,
+                            this.ExpanderVeiculos,
+                            this.ExpanderLegenda,
+                            this.ExpanderTrabalho,
                             new StackPanel
                             {
                                 Margin = new Thickness(0, 10, 0, 0),

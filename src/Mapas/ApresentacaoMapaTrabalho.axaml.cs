@@ -50,7 +50,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
         {
             ModeloApresentacao.Log($"ModeloApresentacao_FinalizouProcesso {ModeloApresentacao.EstaProcessando}").NoSync();
             // Reopens all six expanders when processing ends so the refreshed legends are visible.
-            Expander001.IsExpanded = true; Expander002.IsExpanded = true; Expander003.IsExpanded = true; Expander004.IsExpanded = true; Expander005.IsExpanded = true; Expander006.IsExpanded = true;
+            ExpanderPeriodo.IsExpanded = true; ExpanderVeiculos.IsExpanded = true; ExpanderLegenda.IsExpanded = true; ExpanderTrabalho.IsExpanded = true; ExpanderIndicadores.IsExpanded = true; ExpanderAlarmes.IsExpanded = true;
         }
         private void ModeloApresentacao_IniciaProcesso(object? sender, EventArgs e)
         {

@@ -222,7 +222,7 @@ public class MapaTeste
         var modelo = mapa.ModeloApresentacao;
         var sobreposicao = new List<bool>();
         modelo.IniciaProcesso += (_, _) => sobreposicao.Add(Todos<VLoadingBar>(mapa).Single().VIsVisible);
-        var expansor = Todos<Expander>(mapa).Single(e => e.Name == "Expander002");
+        var expansor = Todos<Expander>(mapa).Single(e => e.Name == "ExpanderVeiculos");
         expansor.IsExpanded = false;
 
         Marcar(Caixa<Periodo>(mapa, 0), false);
