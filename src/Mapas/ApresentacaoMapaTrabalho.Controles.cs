@@ -853,15 +853,15 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
             try
             {
                 int ContadorItensIniciais;
-                if (sender is VComboBox VMComboBox)
+                if (sender is VComboBox comboBox)
                 {
                     // The branch is chosen by the combo's VDescriptionText, not by the combo
                     // instance. Renaming the "Sensores", "Operador" or "Tipos de Cálculo" captions
                     // changes which branch runs. The per-equipment combos, the only combos placed
                     // straight in PanelGeralTrabalho, list sensors too and take the "Sensores" branch.
-                    if (VMComboBox.VDescriptionText == "Sensores" || VMComboBox.Parent == this.PanelGeralTrabalho)
+                    if (comboBox.VDescriptionText == "Sensores" || comboBox.Parent == this.PanelGeralTrabalho)
                     {
-                        ComboBoxItems = [.. VMComboBox.SelectedItems!.OfType<Sensor.Sensor>()];                        
+                        ComboBoxItems = [.. comboBox.SelectedItems!.OfType<Sensor.Sensor>()];                        
                         // An empty selection sends the command that enables every sensor of the
                         // selected job. A partial selection, with a count different from the
                         // equipment's sensor total, sends the clear command with the chosen
@@ -914,36 +914,36 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                             // below.
                             List<long>? ListaIdsDesejados = [.. this.SensoresSelecionados?.ConvertAll(x => (long)x.Id!)];
 
-                            var Equipamento = ModeloApresentacao?.ApresentacaoMapaMaquina!.MapaSensor!.SensoresEquipamento?.Where(e => e.IdSquadra == this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho!.TrabalhoSelecionado!.ListaEquipamentoTrabalho?.FirstOrDefault()!.Id);
+                            var SensoresEquipamento = ModeloApresentacao?.ApresentacaoMapaMaquina!.MapaSensor!.SensoresEquipamento?.Where(e => e.IdSquadra == this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho!.TrabalhoSelecionado!.ListaEquipamentoTrabalho?.FirstOrDefault()!.Id);
 
                             // Itera sobre cada DispositivoTrabalhandoPorAplicacao e filtra o dispositivo pela lista informada
                             foreach (var dispositivo in ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho!.DispositivosTrabalhandoPorAplicacao)
                             {
                                 // Keeps only the devices of this application whose id is among the
                                 // selected sensor ids.
-                                var dTrabalhando = dispositivo.Dispositivos!.ToList().Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).ToList()?? [];
+                                var dTrabalhando = dispositivo.Dispositivos!.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).ToList();
                                 
                                 
-                                if (Equipamento is not null )
+                                if (SensoresEquipamento is not null )
                                 {
-                                    if(  Equipamento.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).Any(x=> x.IdSquadra == Equipamento.FirstOrDefault()?.IdSquadra ))
+                                    if(  SensoresEquipamento.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).Any(x=> x.IdSquadra == SensoresEquipamento.FirstOrDefault()?.IdSquadra ))
                                     {
                                         // Skips this application entry when any selected sensor
                                         // belongs to equipment other than the one this entry is
                                         // tied to.
-                                        if ( Equipamento.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).Any(_=> _.IdSquadra != dispositivo.CodigoUUIDEquipamento))
+                                        if ( SensoresEquipamento.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).Any(_=> _.IdSquadra != dispositivo.CodigoUUIDEquipamento))
                                             continue;
 
-                                        if (Equipamento.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).All(x => x.IdSquadra == dispositivo.CodigoUUIDEquipamento))
+                                        if (SensoresEquipamento.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).All(x => x.IdSquadra == dispositivo.CodigoUUIDEquipamento))
                                         {                                        
                                             // Finds this equipment's selected sensors that are not
                                             // kept, such as those an earlier selection left out,
                                             // and adds a clone of each.
-                                            var symmetricDifference = Equipamento.Where(x=> x.IdSquadra == dispositivo.CodigoUUIDEquipamento && ListaIdsDesejados!.Contains(x.Id!.Value)).Except(dTrabalhando).ToList();
+                                            var symmetricDifference = SensoresEquipamento.Where(x=> x.IdSquadra == dispositivo.CodigoUUIDEquipamento && ListaIdsDesejados!.Contains(x.Id!.Value)).Except(dTrabalhando).ToList();
 
                                             foreach (var item in symmetricDifference)
                                             {
-                                                dTrabalhando.Add(Equipamento.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).Any(x => x.IdSquadra == dispositivo.CodigoUUIDEquipamento)
+                                                dTrabalhando.Add(SensoresEquipamento.Where(d => ListaIdsDesejados!.Contains(d.Id!.Value)).Any(x => x.IdSquadra == dispositivo.CodigoUUIDEquipamento)
                                                     ? item.Clone()!
                                                     : ModeloApresentacao.ApresentacaoMapaMaquina.MapaSensor.SensoresEquipamento.FirstOrDefault(x => x.Id == item.Id)!.Clone()!);
                                             }
@@ -957,12 +957,12 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                                 {
                                     // Marks every kept sensor to stay in the queue before the list
                                     // is written back.
-                                    sensor!.MantenhaNaQueue = true;
+                                    sensor.MantenhaNaQueue = true;
                                 }
 
                                 // Gives an entry with no equipment id the first matching
                                 // equipment; an entry keeps the id of its own equipment.
-                                dispositivo.CodigoUUIDEquipamento ??= Equipamento?.FirstOrDefault()?.IdSquadra;
+                                dispositivo.CodigoUUIDEquipamento ??= SensoresEquipamento?.FirstOrDefault()?.IdSquadra;
                                 dispositivo.Dispositivos = [.. dTrabalhando];
                             }
 
@@ -985,22 +985,22 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
 
                             if (null != this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho!.TrabalhoSelecionado!.ListaEquipamentoTrabalho)
                             {
-                                foreach (var Equipamentos in this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado.ListaEquipamentoTrabalho)
+                                foreach (var EquipamentoTrabalho in this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado.ListaEquipamentoTrabalho)
                                 {
                                     // Adds one combo per equipment of the selected job, listing
                                     // only that equipment's sensors. Each new combo is wired back
                                     // to this same handler.
-                                    VComboBox VComboEquipamentos = new()
+                                    VComboBox VComboEquipamento = new()
                                     {
                                         VRecult = new Rectangle { Width = 250, Height = 200 },
-                                        VDescriptionText = Equipamentos.TipoEquipamento,
-                                        ItemsSource = ModeloApresentacao?.ApresentacaoMapaMaquina?.MapaSensor?.SensoresEquipamento?.Where(e => e.IdSquadra == Equipamentos.Id),
+                                        VDescriptionText = EquipamentoTrabalho.TipoEquipamento,
+                                        ItemsSource = ModeloApresentacao?.ApresentacaoMapaMaquina?.MapaSensor?.SensoresEquipamento?.Where(e => e.IdSquadra == EquipamentoTrabalho.Id),
                                         PlaceholderForeground = new SolidColorBrush(Color.FromRgb(202, 213, 206)),
                                         PlaceholderText = "Selecione",
                                         MaxDropDownHeight = 150,
                                     };
-                                    VComboEquipamentos.AddHandler(SelectingItemsControl.SelectionChangedEvent, this.Combo_SelectionChanged);
-                                    this.PanelGeralTrabalho.Children.Add(VComboEquipamentos);
+                                    VComboEquipamento.AddHandler(SelectingItemsControl.SelectionChangedEvent, this.Combo_SelectionChanged);
+                                    this.PanelGeralTrabalho.Children.Add(VComboEquipamento);
                                 }
                             }
                             // Records how many equipment combos were added. The re-binding loop
@@ -1026,19 +1026,17 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
 
                         if (this.Mapa3D != null)
                         {
-                            VComboBox vComboBox = (VComboBox)sender;
                             int contador = 0;
 
-                            if (null != vComboBox && null != vComboBox.ItemsSource)
+                            if (null != comboBox.ItemsSource)
                             {
-                                foreach (var item in vComboBox.ItemsSource)
+                                foreach (var item in comboBox.ItemsSource)
                                 {
                                     // Only the first two sensors in the sender's item list have
                                     // their chart colour changed on the map.
-                                    if (item is Sensor.Sensor && contador < 2)
+                                    if (item is Sensor.Sensor sensor && contador < 2)
                                     {
-                                        int? Id = ((Sensor.Sensor)item).Id;
-                                        this.Mapa3D.MudarCorGraficoId(Id!.Value);
+                                        this.Mapa3D.MudarCorGraficoId(sensor.Id!.Value);
                                         contador++;
                                     }
                                 }
@@ -1047,17 +1045,15 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
 
                         if (null != ComboBoxItems)
                         {
-                            var EquipamentosOperando = ModeloApresentacao.ApresentacaoMapaMaquina.MapaTrabalho!.DispositivosTrabalhandoPorAplicacao.ToList();
-
                             if (this.PanelGeralTrabalho.Children.Count > 0)
                             {
 
-                                String? UuidIntruduces = null;
+                                string? UuidPrimeiroEquipamento = null;
                                 if (this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado!.ListaEquipamentoTrabalho!.Count > 0)
                                 {
                                     // Ids are compared with dashes removed, so hyphenated and
                                     // plain forms of the same id match.
-                                    UuidIntruduces = ModeloApresentacao.ApresentacaoMapaMaquina.MapaSensor.SensoresEquipamento!.FirstOrDefault()!.IdSquadra!.Replace("-", "");
+                                    UuidPrimeiroEquipamento = ModeloApresentacao.ApresentacaoMapaMaquina.MapaSensor.SensoresEquipamento!.FirstOrDefault()!.IdSquadra!.Replace("-", "");
                                 }
 
                                 // The equipment combos are the last children, one for each
@@ -1067,10 +1063,9 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                                 int primeiroCombo = this.PanelGeralTrabalho.Children.Count - ContadorItensIniciais;
                                 for (int i = primeiroCombo; i < this.PanelGeralTrabalho.Children.Count; i++)
                                 {
-                                    if (this.PanelGeralTrabalho.Children[i] is VComboBox vComboBox && vComboBox != null)
+                                    if (this.PanelGeralTrabalho.Children[i] is VComboBox vComboBox)
                                     {
                                         var UUIDEquipamentoExterno = this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho.TrabalhoSelecionado.ListaEquipamentoTrabalho![i - primeiroCombo]!.IdSquadra!.Replace("-", "");
-                                        var EquipamentoSensor = this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaSensor.SensoresEquipamento!.FirstOrDefault(x => x! != null && x.IdSquadra!.Replace("-", "") == UUIDEquipamentoExterno);
                                         // Re-binds the combo to the sensors whose dash-stripped
                                         // equipment id equals that equipment's id.
                                         vComboBox.ItemsSource = this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaSensor.SensoresEquipamento!.Where(x => x != null && x.IdSquadra!.Replace("-", "") == UUIDEquipamentoExterno).ToList();
@@ -1079,10 +1074,10 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                             }
                         }
                     }
-                    else if (VMComboBox.VDescriptionText == "Operador")
+                    else if (comboBox.VDescriptionText == "Operador")
                     {
 
-                        var item = VMComboBox.SelectedItems!.OfType<EnumOperador>().FirstOrDefault();
+                        var item = comboBox.SelectedItems!.OfType<EnumOperador>().FirstOrDefault();
                         // Compares the operator against None by its string form. A None choice
                         // clears the selected user.
                         if (item is not null && ((Operador)item.Id!).ToString() != EnumOperador.None.ToString())
@@ -1102,12 +1097,12 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                         }
                         
                     }
-                    else if(VMComboBox.VDescriptionText == "Tipos de Cálculo")
+                    else if(comboBox.VDescriptionText == "Tipos de Cálculo")
                     {
                           // Only a non-null choice updates the selected calculation type and the
                           // Trabalho pane's combo, which Selecionar reads. Clearing the combo leaves
                           // the previous value in place.
-                          var item = VMComboBox.SelectedItems!.OfType<ModeloApresentacao.Model.TipoCalculoProdutividade>().FirstOrDefault();
+                          var item = comboBox.SelectedItems!.OfType<ModeloApresentacao.Model.TipoCalculoProdutividade>().FirstOrDefault();
                           if (item is not null )
                           {
                              this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaTiposCalculo!.TipoCalculoSelecionado = item;
@@ -1191,7 +1186,7 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
                 }
                 else if(this.ComboTipoCalculo.SelectedItem is not null && this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho!.TrabalhoSelecionado is not null)
                 {
-                    TiposCalculos.TipoCalculo tipo_calculo = new()
+                    TiposCalculos.TipoCalculo tipoCalculo = new()
                     {
                          CodigoTrabalhoSelecionado  = this.ModeloApresentacao.ApresentacaoMapaMaquina.MapaApresentacaoTrabalho!.TrabalhoSelecionado!.Id!.Value,
                          IdTipoCalculo             = ((ModeloApresentacao.Model.TipoCalculoProdutividade)this.ComboTipoCalculo?.SelectedItem!)!.Id!,
@@ -1200,9 +1195,9 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.Mapas
 
                     // The legend title is set from the combo right away. It is set again from the
                     // model after the zoom below.
-                    LegendasSensor.Titulo02 = "( P " + tipo_calculo.DescricaoTipoCalculo! + " )";
+                    LegendasSensor.Titulo02 = "( P " + tipoCalculo.DescricaoTipoCalculo! + " )";
 
-                    this.ModeloApresentacao.ApresentacaoMapaMaquina.EnviarComandoMudarTipoCalculo(tipo_calculo);
+                    this.ModeloApresentacao.ApresentacaoMapaMaquina.EnviarComandoMudarTipoCalculo(tipoCalculo);
 
                 }
                 #endregion
