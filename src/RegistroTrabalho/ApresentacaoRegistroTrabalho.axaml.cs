@@ -45,15 +45,15 @@ namespace Solribex.Maquina.Agromapas.Apresentacao.RegistroTrabalho
                 {
                     // The cast relies on the grid rows being TrabalhoDadosGrid, as the column
                     // templates declare.
-                    var plan = (TrabalhoDadosGrid)e.AddedItems[0];
+                    var linha = (TrabalhoDadosGrid)e.AddedItems[0];
  
                     // The match is by IdTrabalho rather than by reference. Only the first match is
                     // selected.
-                    foreach (var @ref in ModeloApresentacao.ListaTrabalho)
+                    foreach (var trabalho in ModeloApresentacao.ListaTrabalho)
                     {
-                        if (@ref.IdTrabalho == plan.IdTrabalho)
+                        if (trabalho.IdTrabalho == linha.IdTrabalho)
                         {
-                            ModeloApresentacao.SelecionaTrabalho(@ref);
+                            ModeloApresentacao.SelecionaTrabalho(trabalho);
                             var item = DataGridTrabalhos.ItemsSource;
                             // Setting the same collection back through null makes the grid rebuild
                             // its rows, so every row's radio button is rebound to its Selecionado
