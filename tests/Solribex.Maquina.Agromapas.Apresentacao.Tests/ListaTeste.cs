@@ -12,7 +12,7 @@ using static Solribex.Maquina.Agromapas.Apresentacao.Tests.Telas;
 
 namespace Solribex.Maquina.Agromapas.Apresentacao.Tests;
 
-/// <summary>The "Lista de Trabalhos" screen as the program starts it (jobs R1-R9).</summary>
+/// <summary>The "Lista de Trabalhos" screen as the program starts it.</summary>
 public class ListaTeste
 {
     private static List<string?> Textos(Control raiz) => [.. Todos<TextBlock>(raiz).Select(t => t.Inlines?.Count > 0 ? string.Concat(t.Inlines.OfType<Avalonia.Controls.Documents.Run>().Select(r => r.Text)) : t.Text)];

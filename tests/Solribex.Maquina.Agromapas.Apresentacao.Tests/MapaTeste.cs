@@ -21,7 +21,7 @@ using static Solribex.Maquina.Agromapas.Apresentacao.Tests.Telas;
 
 namespace Solribex.Maquina.Agromapas.Apresentacao.Tests;
 
-/// <summary>The "Mapa Trabalho" screen opened from the list, as a user opens it (jobs M1-M12).</summary>
+/// <summary>The "Mapa Trabalho" screen opened from the list, as a user opens it.</summary>
 public class MapaTeste
 {
     private readonly Telas telas = new();

@@ -14,7 +14,7 @@ using SensorMapa = Solribex.Maquina.Agromapas.Apresentacao.Mapas.Sensor.Sensor;
 
 namespace Solribex.Maquina.Agromapas.Apresentacao.Tests;
 
-/// <summary>The container (C4), the legends' ranges and shares, and the seconds converter.</summary>
+/// <summary>The container, the legends' ranges and shares, and the seconds converter.</summary>
 public class RegrasTeste
 {
     [AvaloniaFact]
